@@ -335,6 +335,8 @@ namespace EvreRex.iMenu
             set
             {
                 m_Pages = value;
+                m_Pages.AddItemChangedHandler(new iMenuItem.ItemChangedEventHandler(m_Pages_ItemChanged));
+                m_Pages.PropertyChanged += new PropertyChangedEventHandler(m_Pages_PropertyChanged);
             }
         }
         /// <summary>
