@@ -75,14 +75,15 @@ namespace EvreRex.iMenu
             m_Pages.AddItemChangedHandler(new iMenuItem.ItemChangedEventHandler(m_Pages_ItemChanged));
             m_Pages.PropertyChanged += new PropertyChangedEventHandler(m_Pages_PropertyChanged);
             this.ParentChanged += new EventHandler(iMenu_ParentChanged);
+            m_TextMargins.PropertyChanged += new PropertyChangedEventHandler(m_TextMargins_PropertyChanged);
+        }
+        private void m_TextMargins_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
             // A change to any margin value moves the text cells, so the backdrop and hit grid are
             // rebuilt at once.
-            m_TextMargins.PropertyChanged += new PropertyChangedEventHandler((sender, e) =>
-            {
-                DisposeBackDrop();
-                GetGridSize();
-                Invalidate();
-            });
+            DisposeBackDrop();
+            GetGridSize();
+            Invalidate();
         }
         /// <summary>
         /// The event which will be raised when the ActivePageIndex is changed
@@ -144,10 +145,12 @@ namespace EvreRex.iMenu
             set
             {
                 // Margins is compared here by reference. Changing a value on the current object
-                // goes through the handler in the constructor, not through this setter.
+                // goes through m_TextMargins_PropertyChanged, which follows the new object.
                 if (m_TextMargins != value)
                 {
+                    m_TextMargins.PropertyChanged -= new PropertyChangedEventHandler(m_TextMargins_PropertyChanged);
                     m_TextMargins = value;
+                    m_TextMargins.PropertyChanged += new PropertyChangedEventHandler(m_TextMargins_PropertyChanged);
                     Invalidate();
                 }
             }
@@ -276,7 +279,7 @@ namespace EvreRex.iMenu
         /// </summary>
         public void ResetDimension()
         {
-            m_Dimension = new Size(4, 4);
+            Dimension = new Size(4, 4);
         }
         /// <summary>
         /// Gets or sets the ScrollingMode
@@ -337,6 +340,8 @@ namespace EvreRex.iMenu
                 m_Pages = value;
                 m_Pages.AddItemChangedHandler(new iMenuItem.ItemChangedEventHandler(m_Pages_ItemChanged));
                 m_Pages.PropertyChanged += new PropertyChangedEventHandler(m_Pages_PropertyChanged);
+                DisposeBackDrop();
+                Invalidate();
             }
         }
         /// <summary>
@@ -458,8 +463,16 @@ namespace EvreRex.iMenu
         protected override void OnPaint(PaintEventArgs e)
         {
         }
+        private INotifyPropertyChanged m_NotifyingParent;
         private void iMenu_ParentChanged(object sender, EventArgs e)
         {
+            // The previous parent is no longer listened to, so it neither repaints nor holds this
+            // control.
+            if (m_NotifyingParent != null)
+            {
+                m_NotifyingParent.PropertyChanged -= new PropertyChangedEventHandler(m_Parent_VisibleChanged);
+                m_NotifyingParent = null;
+            }
             if (this.Parent != null)
             {
                 // The control listens to the parent only if the parent raises PropertyChanged. Any
@@ -468,6 +481,7 @@ namespace EvreRex.iMenu
                 if (d != null)
                 {
                     d.PropertyChanged += new PropertyChangedEventHandler(m_Parent_VisibleChanged);
+                    m_NotifyingParent = d;
                 }
             }
         }
@@ -887,15 +901,11 @@ namespace EvreRex.iMenu
             else
             {
                 int sensitivity = Height / 2;
-                // In vertical mode, unlike horizontal, a short upward drag also moves to the next
-                // page when one exists.
+                // As in horizontal mode, a short upward drag plays a slide back to the active page
+                // without changing ActivePageIndex.
                 if (offset.Y < 0 && Math.Abs(offset.Y) < sensitivity)
                 {
                     Slide(g, offset, 1, ActivePageIndex, ActivePageIndex + 1);
-                    if (ActivePageIndex < Pages.Count - 1)
-                    {
-                        ActivePageIndex++;
-                    }
                 }
                 else if (offset.Y > 0 && offset.Y >= sensitivity)
                 {
@@ -1355,6 +1365,7 @@ namespace EvreRex.iMenu
                 IntPtr wowDC = e.GetHdc();
                 int result = DrawPNG(Filename, wowDC, x, y);
                 e.ReleaseHdc(wowDC);
+                System.Runtime.InteropServices.Marshal.FreeBSTR(Filename);
                 // A non-zero return from DrawPNG is treated as a failure and shown to the user on
                 // each draw.
                 if (result != 0)
@@ -1417,6 +1428,7 @@ namespace EvreRex.iMenu
                         {
                             e.DrawImage(imageToDraw, destinationRectangle, 0, 0, imageToDraw.Width, imageToDraw.Height, GraphicsUnit.Pixel, imgTransparentAttr);
                         }
+                        imgTransparentAttr.Dispose();
                     }
                 }
             }
@@ -1429,6 +1441,7 @@ namespace EvreRex.iMenu
             {
                 StringFormat stringFormat = GetTextStringFormat(TextAlignment);
                 GraphicsHelper.DrawString(e, this.Font, text, drawBrush, final, stringFormat);
+                stringFormat.Dispose();
             }
         }
         private StringFormat GetTextStringFormat(Alignment a)
@@ -1791,6 +1804,7 @@ namespace EvreRex.iMenu
                         {
                             DrawText(e, drawBrush, rr, m_Pages[prev].Items[i].Text);
                         }
+                        imgTransparentAttr.Dispose();
                     }
                 }
             }
@@ -1905,8 +1919,10 @@ namespace EvreRex.iMenu
             m_BulletColorBorder = Color.White;
             m_Dimension = new Size(4, 4);
             m_ScrollingMode = ScrollModes.LeftAndRight;
+            // The hit grid is built for the starting size, so taps work before any resize.
+            GetGridSize();
             // This Graphics is made once and kept for direct drawing during drags, slides and the
-            // zoom-out. It is never disposed here.
+            // zoom-out. It is disposed with the control.
             g = this.CreateGraphics();
             // The margin DPI scale is set before the first Margins object is created.
             Margins.SetDpiScale(this.DPIScale);
@@ -1985,8 +2001,9 @@ namespace EvreRex.iMenu
             }
             if (disposing)
             {
-                // The cached backdrop bitmap is freed on dispose.
+                // The cached backdrop bitmap and the drawing Graphics are freed on dispose.
                 DisposeBackDrop();
+                g.Dispose();
             }
             base.Dispose(disposing);
         }

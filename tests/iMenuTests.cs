@@ -105,6 +105,15 @@ namespace EvreRex.iMenu.Tests
             menu.Release(32, 40);
             Assert.Same(menu.Pages[0].Items[0], Assert.Single(clicked));
             Assert.Equal(0, menu.ActivePageIndex);
+
+            // A menu left at its starting size is tapped on its starting grid.
+            TestMenu unsized = new TestMenu();
+            unsized.Pages.Add(new iMenuPage());
+            unsized.Pages[0].Items.Add(new iMenuItem());
+            unsized.ItemClicked += item => clicked.Add(item);
+            unsized.Press(10, 10);
+            unsized.Release(10, 10);
+            Assert.Same(unsized.Pages[0].Items[0], clicked[1]);
         }
 
         [Fact]
