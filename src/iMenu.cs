@@ -984,7 +984,7 @@ namespace EvreRex.iMenu
             while (newRect.Width > 0 && newRect.Height > 0)
             {
                 bufferGr.Clear(BackColor);
-                Rectangle sourceRect = new Rectangle(0, 0, (int)ScreenImage.Width, (int)ScreenImage.Height);
+                Rectangle sourceRect = new Rectangle(0, 0, ScreenImage.Width, ScreenImage.Height);
                 bufferGr.DrawImage(backDrop, newRect, sourceRect, GraphicsUnit.Pixel);
                 e.DrawImage(BufferOverlay, 0, 0);
                 newRect.Inflate(-initialRadius, -initialRadius);
@@ -1116,7 +1116,7 @@ namespace EvreRex.iMenu
                         }
                         else
                         {
-                            step = (this.Width + p.X) / (300 / speed); ;
+                            step = (this.Width + p.X) / (300 / speed);
                         }
                         first = false;
                     }
@@ -1153,7 +1153,7 @@ namespace EvreRex.iMenu
                         }
                         else
                         {
-                            step = (this.Height + p.Y) / (300 / speed); ;
+                            step = (this.Height + p.Y) / (300 / speed);
                         }
                         first = false;
                     }
@@ -1267,7 +1267,6 @@ namespace EvreRex.iMenu
             int squaredSize;
             int picW, picH;
             SolidBrush drawBrush;
-            StringFormat drawStringFormat;
             squaredSize = Dimension.Height * Dimension.Width;
             if (m_Pages.Count < 1)
             {
@@ -1278,14 +1277,13 @@ namespace EvreRex.iMenu
                 return;
             }
             drawBrush = new SolidBrush(this.ForeColor);
-            drawStringFormat = new StringFormat();
             // Width/Dimension.Width is an integer division, so each cell is a whole number of
             // pixels. For example, Width 240 on 4 columns gives 60. Any leftover pixels are left
             // unused at the right.
-            picW = (int)(Math.Round(Math.Floor((double)(Width / Dimension.Width)), 0));
+            picW = Width / Dimension.Width;
             // The text band is removed from the height before the rows are split. For example,
             // Height 320 at Scale 1 gives (320-15)/4, floored to 76.
-            picH = (int)(Math.Round(Math.Floor((double)((Height - (TextHeight * Scale)) / Dimension.Height)), 0));
+            picH = (int)Math.Floor((Height - (TextHeight * Scale)) / Dimension.Height);
             if (activePage < m_Pages.Count)
             {
                 for (int i = 0; i < m_Pages[activePage].Items.Count; i += 1)
@@ -1296,7 +1294,7 @@ namespace EvreRex.iMenu
                         break;
                     // Row Y here is row*0.95*Height/Dimension.Height. For example, item 5 on a 4x4
                     // grid at Height 320 is in row 1, so Y = 304/4 = 76.
-                    Rectangle r = new Rectangle((i % Dimension.Width) * (int)(Math.Round(Math.Floor((double)(Width / Dimension.Width)), 0)) + p.X, (int)((i / Dimension.Width * (Height - (Height * .05))) / Dimension.Height) + p.Y, picW, picH);
+                    Rectangle r = new Rectangle((i % Dimension.Width) * (Width / Dimension.Width) + p.X, (int)((i / Dimension.Width * (Height - (Height * .05))) / Dimension.Height) + p.Y, picW, picH);
                     if (i < m_Pages[activePage].Items.Count)
                     {
                         int index = m_Pages[activePage].Items[i].ImageIndex;
@@ -1321,11 +1319,6 @@ namespace EvreRex.iMenu
             {
                 drawBrush.Dispose();
                 drawBrush = null;
-            }
-            if (drawStringFormat != null)
-            {
-                drawStringFormat.Dispose();
-                drawStringFormat = null;
             }
         }
         private void DrawPicture(Graphics e, ref Rectangle sizing, TImage clipper, bool zoomHere)
@@ -1556,12 +1549,10 @@ namespace EvreRex.iMenu
         private void DrawBasic(Graphics e, Point p)
         {
             #region Drawing
-            Color ctransparent = System.Drawing.Color.White; //the transparent background color
             int squaredSize;
             //draw items in the window in the corresponding positions
             int picW, picH;
             SolidBrush drawBrush;
-            StringFormat drawStringFormat;
             squaredSize = Dimension.Height * Dimension.Width;
             //if no grid anywhere, return
             if (m_Pages.Count < 1)
@@ -1576,10 +1567,9 @@ namespace EvreRex.iMenu
             }
             //define a brush to use to paint the text with
             drawBrush = new SolidBrush(this.ForeColor);
-            drawStringFormat = new StringFormat();
             //calculate the piture width and height
-            picW = (int)(Math.Round(Math.Floor((double)(Width / Dimension.Width)), 0));
-            picH = (int)(Math.Round(Math.Floor((double)((Height - (TextHeight * Scale)) / Dimension.Height)), 0));
+            picW = Width / Dimension.Width;
+            picH = (int)Math.Floor((Height - (TextHeight * Scale)) / Dimension.Height);
             //draw the pictures on bufferGr
             if (m_ActivePageIndex < m_Pages.Count)
             {
@@ -1587,7 +1577,7 @@ namespace EvreRex.iMenu
                 {
                     if (i >= squaredSize)
                         break;
-                    Rectangle r = new Rectangle((i % Dimension.Width) * (int)(Math.Round(Math.Floor((double)(Width / Dimension.Width)), 0)) + p.X, (int)((i / Dimension.Width * (Height - (Height * .05))) / Dimension.Height) + p.Y, picW, picH);
+                    Rectangle r = new Rectangle((i % Dimension.Width) * (Width / Dimension.Width) + p.X, (int)((i / Dimension.Width * (Height - (Height * .05))) / Dimension.Height) + p.Y, picW, picH);
                     if (i < m_Pages[m_ActivePageIndex].Items.Count)
                     {
                         int index = m_Pages[m_ActivePageIndex].Items[i].ImageIndex;
@@ -1632,11 +1622,6 @@ namespace EvreRex.iMenu
             {
                 drawBrush.Dispose();
                 drawBrush = null;
-            }
-            if (drawStringFormat != null)
-            {
-                drawStringFormat.Dispose();
-                drawStringFormat = null;
             }
             // The indicators are drawn last so page content never covers them.
             DrawPageIndicators(e);
@@ -1688,7 +1673,6 @@ namespace EvreRex.iMenu
             int prev = m_ActivePageIndex;
             int squaredSize = Dimension.Height * Dimension.Width;
             SolidBrush drawBrush = new SolidBrush(this.ForeColor);
-            StringFormat drawStringFormat = new StringFormat();
             #region resolveProperIndex
             if (this.ScrollingMode == ScrollModes.LeftAndRight)
             {
@@ -1750,13 +1734,13 @@ namespace EvreRex.iMenu
                     {
                         if (i >= squaredSize || i >= Pages[prev].Items.Count)
                             break;
-                        Rectangle rr = new Rectangle();
+                        Rectangle rr;
                         // The next page is drawn one width to the right of the moving active page,
                         // and the previous page one width to the left.
                         if (p.X < 0)
-                            rr = new Rectangle((i % Dimension.Width) * (int)(Math.Round(Math.Floor((double)(Width / Dimension.Width)), 0)) + p.X + Width, (i / Dimension.Width) * ((int)(Math.Round(Math.Floor((double)((Height - (TextHeight * Scale)) / Dimension.Height)), 0))) + p.Y, (int)(Math.Round(Math.Floor((double)(Width / Dimension.Width)), 0)), (int)(Math.Round(Math.Floor((double)((Height - (TextHeight * Scale)) / Dimension.Height)), 0)));
+                            rr = new Rectangle((i % Dimension.Width) * (Width / Dimension.Width) + p.X + Width, (i / Dimension.Width) * (int)Math.Floor((Height - (TextHeight * Scale)) / Dimension.Height) + p.Y, Width / Dimension.Width, (int)Math.Floor((Height - (TextHeight * Scale)) / Dimension.Height));
                         else
-                            rr = new Rectangle((i % Dimension.Width) * (int)(Math.Round(Math.Floor((double)(Width / Dimension.Width)), 0)) + p.X - Width, (i / Dimension.Width) * ((int)(Math.Round(Math.Floor((double)((Height - (TextHeight * Scale)) / Dimension.Height)), 0))) + p.Y, (int)(Math.Round(Math.Floor((double)(Width / Dimension.Width)), 0)), (int)(Math.Round(Math.Floor((double)((Height - (TextHeight * Scale)) / Dimension.Height)), 0)));
+                            rr = new Rectangle((i % Dimension.Width) * (Width / Dimension.Width) + p.X - Width, (i / Dimension.Width) * (int)Math.Floor((Height - (TextHeight * Scale)) / Dimension.Height) + p.Y, Width / Dimension.Width, (int)Math.Floor((Height - (TextHeight * Scale)) / Dimension.Height));
 
                         int index2 = m_Pages[prev].Items[i].ImageIndex;
                         if (m_Pages[prev].Items[i].iMenuImages != null)
@@ -1782,16 +1766,15 @@ namespace EvreRex.iMenu
                     {
                         if (i >= squaredSize || i >= Pages[prev].Items.Count)
                             break;
-                        Rectangle rr = new Rectangle();
+                        Rectangle rr;
                         // This is the vertical form: the next page is drawn one height below, and
                         // the previous page one height above.
                         if (p.Y < 0)
-                            rr = new Rectangle((i % Dimension.Width) * (int)(Math.Round(Math.Floor((double)(Width / Dimension.Width)), 0)) + p.X, (int)((i / Dimension.Width * (Height - (15 * Scale))) / Dimension.Height) + p.Y + Height, (int)(Math.Round(Math.Floor((double)(Width / Dimension.Width)), 0)), (int)(Math.Round(Math.Floor((double)((Height - (15 * Scale)) / Dimension.Height)), 0)));
+                            rr = new Rectangle((i % Dimension.Width) * (Width / Dimension.Width) + p.X, (int)((i / Dimension.Width * (Height - (15 * Scale))) / Dimension.Height) + p.Y + Height, Width / Dimension.Width, (int)Math.Floor((Height - (15 * Scale)) / Dimension.Height));
                         else
-                            rr = new Rectangle((i % Dimension.Width) * (int)(Math.Round(Math.Floor((double)(Width / Dimension.Width)), 0)) + p.X, (int)((i / Dimension.Width * (Height - (15 * Scale))) / Dimension.Height) + p.Y - Height, (int)(Math.Round(Math.Floor((double)(Width / Dimension.Width)), 0)), (int)(Math.Round(Math.Floor((double)((Height - (15 * Scale)) / Dimension.Height)), 0)));
+                            rr = new Rectangle((i % Dimension.Width) * (Width / Dimension.Width) + p.X, (int)((i / Dimension.Width * (Height - (15 * Scale))) / Dimension.Height) + p.Y - Height, Width / Dimension.Width, (int)Math.Floor((Height - (15 * Scale)) / Dimension.Height));
 
                         int index2 = m_Pages[prev].Items[i].ImageIndex;
-                        System.Drawing.Imaging.ImageAttributes imgTransparentAttr = new System.Drawing.Imaging.ImageAttributes();
                         if (m_Pages[prev].Items[i].iMenuImages != null)
                         {
                             TImage Image2 = m_Pages[prev].Items[i].iMenuImages.Images[index2];
@@ -1804,7 +1787,6 @@ namespace EvreRex.iMenu
                         {
                             DrawText(e, drawBrush, rr, m_Pages[prev].Items[i].Text);
                         }
-                        imgTransparentAttr.Dispose();
                     }
                 }
             }
@@ -1812,11 +1794,6 @@ namespace EvreRex.iMenu
             {
                 drawBrush.Dispose();
                 drawBrush = null;
-            }
-            if (drawStringFormat != null)
-            {
-                drawStringFormat.Dispose();
-                drawStringFormat = null;
             }
             #endregion
         }
@@ -1907,7 +1884,7 @@ namespace EvreRex.iMenu
             {
                 // For example, a 4x4 grid at 240x320 and Scale 1 gives cells of 60x76. Item 5 is
                 // then at (60,76).
-                Rectangle r = new Rectangle((i % Dimension.Width) * (int)(Math.Round(Math.Floor((double)(Width / Dimension.Width)), 0)), (int)((i / Dimension.Width * (Height - (TextHeight * Scale))) / Dimension.Height), (int)(Math.Round(Math.Floor((double)(Width / Dimension.Width)), 0)), (int)(Math.Round(Math.Floor((double)((Height - (TextHeight * Scale)) / Dimension.Height)), 0)));
+                Rectangle r = new Rectangle((i % Dimension.Width) * (Width / Dimension.Width), (int)((i / Dimension.Width * (Height - (TextHeight * Scale))) / Dimension.Height), Width / Dimension.Width, (int)Math.Floor((Height - (TextHeight * Scale)) / Dimension.Height));
                 ItemSize.Add(r);
             }
         }
