@@ -38,7 +38,7 @@ namespace EvreRex.iMenu
         private AnimationTypesOnClick m_AnimationTypesOnClick = AnimationTypesOnClick.ZoomOut;
         private iMenuPages m_Pages;
         private int m_ActivePageIndex;
-        private int m_ImageIndex;
+        private int m_PressedItemIndex;
         private int m_PreviousIndex;
         private bool m_WrapAround = true;
         private int m_VibratePeriod;
@@ -59,7 +59,7 @@ namespace EvreRex.iMenu
         private Bitmap m_BackgroundImage;
         private Margins m_TextMargins;
         private Bitmap backDrop;
-        private bool mouseOver;
+        private bool dragging;
         private bool zoom;
         private VibrationHelper m_Vibrator = new VibrationHelper();
         private System.ComponentModel.IContainer components;
@@ -117,11 +117,11 @@ namespace EvreRex.iMenu
                 {
                     if (m_ActivePageIndex >= 0)
                     {
-                        if (m_ImageIndex < m_Pages[this.m_ActivePageIndex].Items.Count)
+                        if (m_PressedItemIndex < m_Pages[this.m_ActivePageIndex].Items.Count)
                         {
-                            if (m_ImageIndex >= 0)
+                            if (m_PressedItemIndex >= 0)
                             {
-                                this.ItemClicked(m_Pages[this.m_ActivePageIndex].Items[m_ImageIndex]);
+                                this.ItemClicked(m_Pages[this.m_ActivePageIndex].Items[m_PressedItemIndex]);
                             }
                         }
                     }
@@ -156,8 +156,8 @@ namespace EvreRex.iMenu
             }
         }
         private Alignment m_TextAlignment;
-        private Alignment m_PreviousTextAlignment = Alignment.BottomCenter;
-        private int ScreenBulletPosition
+        private Alignment m_DefaultTextAlignment = Alignment.BottomCenter;
+        private int BulletSize
         {
             get
             {
@@ -411,15 +411,15 @@ namespace EvreRex.iMenu
         }
         protected bool ShouldSerializeTextAlignment()
         {
-            // The default alignment is BottomCenter, taken from m_PreviousTextAlignment.
-            return this.TextAlignment != m_PreviousTextAlignment;
+            // The default alignment is BottomCenter, taken from m_DefaultTextAlignment.
+            return this.TextAlignment != m_DefaultTextAlignment;
         }
         /// <summary>
         /// Resets the TextAlignment back to its default
         /// </summary>
         public void ResetTextAlignment()
         {
-            this.m_TextAlignment = m_PreviousTextAlignment;
+            this.m_TextAlignment = m_DefaultTextAlignment;
             DisposeBackDrop();
             Invalidate();
         }
@@ -450,11 +450,11 @@ namespace EvreRex.iMenu
         protected override void OnPaintBackground(System.Windows.Forms.PaintEventArgs e)
         {
             //Draw on a graphics object and into the OnPaintBackground
-            isVisibilityChange = true;
-            // isVisibilityChange is raised while painting, so parent property changes raised
+            isPainting = true;
+            // isPainting is set while painting, so parent property changes raised
             // during the paint do not throw away the backdrop and trigger a second repaint.
             DrawBase(e.Graphics, new Point());
-            isVisibilityChange = false;
+            isPainting = false;
         }
         /// <summary>
         /// Sets the default Paint Methodology which should occur when this function gets called
@@ -470,25 +470,25 @@ namespace EvreRex.iMenu
             // control.
             if (m_NotifyingParent != null)
             {
-                m_NotifyingParent.PropertyChanged -= new PropertyChangedEventHandler(m_Parent_VisibleChanged);
+                m_NotifyingParent.PropertyChanged -= new PropertyChangedEventHandler(m_Parent_PropertyChanged);
                 m_NotifyingParent = null;
             }
             if (this.Parent != null)
             {
                 // The control listens to the parent only if the parent raises PropertyChanged. Any
                 // such change then forces the cached backdrop to be rebuilt.
-                INotifyPropertyChanged d = this.Parent as INotifyPropertyChanged;
-                if (d != null)
+                INotifyPropertyChanged parent = this.Parent as INotifyPropertyChanged;
+                if (parent != null)
                 {
-                    d.PropertyChanged += new PropertyChangedEventHandler(m_Parent_VisibleChanged);
-                    m_NotifyingParent = d;
+                    parent.PropertyChanged += new PropertyChangedEventHandler(m_Parent_PropertyChanged);
+                    m_NotifyingParent = parent;
                 }
             }
         }
-        bool isVisibilityChange;
-        void m_Parent_VisibleChanged(object sender, PropertyChangedEventArgs e)
+        bool isPainting;
+        void m_Parent_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (isVisibilityChange)
+            if (isPainting)
             {
                 return;
             }
@@ -524,7 +524,7 @@ namespace EvreRex.iMenu
                 backDrop = null;
             }
         }
-        private bool touchOver = false;
+        private bool touchDown = false;
         /// <summary>
         /// Sets the default OnMouseDown Method when the MouseDown event occurs on this iMenu instance
         /// </summary>
@@ -532,17 +532,17 @@ namespace EvreRex.iMenu
         protected override void OnMouseDown(MouseEventArgs e)
         {
             // This is only a left-button press with a valid active page. Any other press is passed
-            // to the base class and starts no gesture, so touchOver stays false and the move and
+            // to the base class and starts no gesture, so touchDown stays false and the move and
             // up handlers ignore it.
             if (e.Button != MouseButtons.Left | m_ActivePageIndex < 0 || m_ActivePageIndex >= m_Pages.Count)
             {
                 base.OnMouseDown(e);
                 return;
             }
-            mouseOver = false;
+            dragging = false;
             // -1 means the press hit no item cell. It stays -1 if no ItemSize rectangle contains
             // the press point.
-            m_ImageIndex = -1;
+            m_PressedItemIndex = -1;
             // These animations act on the pressed item while the finger is down, so the control is
             // repainted at once to show that state.
             if (m_AnimationTypesOnClick == AnimationTypesOnClick.ZoomIn ||
@@ -565,14 +565,14 @@ namespace EvreRex.iMenu
                 {
                     if (ItemSize[i].Contains(downPoint))
                     {
-                        m_ImageIndex = i;
+                        m_PressedItemIndex = i;
                         break;
                     }
                 }
             }
 
             base.OnMouseDown(e);
-            touchOver = true;
+            touchDown = true;
             // The press time is kept so OnMouseUp can tell a quick swipe from a slow drag.
             EventStartTime = Environment.TickCount;
         }
@@ -583,20 +583,20 @@ namespace EvreRex.iMenu
         /// <param name="e">The mouse event arguments</param>
         protected override void OnMouseMove(MouseEventArgs e)
         {
-            if (!touchOver | e.Button != MouseButtons.Left | m_ActivePageIndex < 0 || m_ActivePageIndex >= m_Pages.Count)
+            if (!touchDown | e.Button != MouseButtons.Left | m_ActivePageIndex < 0 || m_ActivePageIndex >= m_Pages.Count)
             {
                 base.OnMouseMove(e);
                 return;
             }
-            if (!mouseOver)
+            if (!dragging)
             {
                 // Once any of these hold, the gesture is treated as a drag and not a tap: the
                 // press missed every item, it began outside the item's cell, or the finger has
                 // moved more than the threshold from the press point (downPointLast) on either
-                // axis. mouseOver stays set for the rest of the gesture.
-                if ((m_ImageIndex == -1 || (ItemSize.Count > m_ImageIndex && m_ImageIndex >= 0 && !ItemSize[m_ImageIndex].Contains(downPoint))) || Math.Abs(downPointLast.X - e.X) > m_ThresholdForItemClick || Math.Abs(downPointLast.Y - e.Y) > m_ThresholdForItemClick)
+                // axis. dragging stays set for the rest of the gesture.
+                if ((m_PressedItemIndex == -1 || (ItemSize.Count > m_PressedItemIndex && m_PressedItemIndex >= 0 && !ItemSize[m_PressedItemIndex].Contains(downPoint))) || Math.Abs(downPointLast.X - e.X) > m_ThresholdForItemClick || Math.Abs(downPointLast.Y - e.Y) > m_ThresholdForItemClick)
                 {
-                    mouseOver = true;
+                    dragging = true;
                     // Turning zoom off here puts the pressed item back to normal size as soon as
                     // the gesture becomes a drag.
                     zoom = false;
@@ -628,7 +628,7 @@ namespace EvreRex.iMenu
         /// <param name="e">The mouse event arguments</param>
         protected override void OnMouseUp(MouseEventArgs e)
         {
-            if ((!touchOver) | (e.Button != MouseButtons.Left) | (m_ActivePageIndex < 0) || (m_ActivePageIndex >= m_Pages.Count))
+            if ((!touchDown) | (e.Button != MouseButtons.Left) | (m_ActivePageIndex < 0) || (m_ActivePageIndex >= m_Pages.Count))
             {
                 base.OnMouseUp(e);
                 return;
@@ -642,19 +642,19 @@ namespace EvreRex.iMenu
                 else
                     offset.Y -= (downPoint.Y - e.Y);
             }
-            touchOver = false;
+            touchDown = false;
             zoom = false;
             // The tap test is repeated on the release point, so a touch that slides off its item
             // is not reported as a click.
-            if (m_ImageIndex == -1 || (ItemSize.Count > m_ImageIndex && m_ImageIndex >= 0) && (!ItemSize[m_ImageIndex].Contains(new Point(e.X, e.Y))) || Math.Abs(downPointLast.X - e.X) > m_ThresholdForItemClick || Math.Abs(downPointLast.Y - e.Y) > m_ThresholdForItemClick)
+            if (m_PressedItemIndex == -1 || (ItemSize.Count > m_PressedItemIndex && m_PressedItemIndex >= 0) && (!ItemSize[m_PressedItemIndex].Contains(new Point(e.X, e.Y))) || Math.Abs(downPointLast.X - e.X) > m_ThresholdForItemClick || Math.Abs(downPointLast.Y - e.Y) > m_ThresholdForItemClick)
             {
-                this.mouseOver = true;
+                this.dragging = true;
             }
             // A swipe must travel further than this to change page: the click threshold or half a
             // cell width, whichever is smaller. For example, a threshold of 50 with 60-pixel cells
             // gives 30.
             int sensitivity = Math.Min(m_ThresholdForItemClick, (ItemSize[0].Width / 2));
-            if (!mouseOver)
+            if (!dragging)
             {
                 if (m_AnimationTypesOnClick == AnimationTypesOnClick.ZoomOutWholePage)
                 {
@@ -673,7 +673,7 @@ namespace EvreRex.iMenu
                     {
                         int eventEndTime = Environment.TickCount;
                         // A swipe finished within one second turns the page as soon as it passes
-                        // the sensitivity above. Slower drags go to AnimateNothingSlide, which
+                        // the sensitivity above. Slower drags go to AnimateSlowSlide, which
                         // uses half the control size instead.
                         if (eventEndTime - EventStartTime < 1000)
                         {
@@ -688,7 +688,7 @@ namespace EvreRex.iMenu
                         }
                         else
                         {
-                            AnimateNothingSlide();
+                            AnimateSlowSlide();
                         }
                     }
 
@@ -700,8 +700,8 @@ namespace EvreRex.iMenu
             offset = new Point(0, 0);
             DisposeBackDrop();
             Invalidate();
-            // mouseOver is cleared last, so the next press starts as a possible tap.
-            mouseOver = false;
+            // dragging is cleared last, so the next press starts as a possible tap.
+            dragging = false;
             base.OnMouseUp(e);
         }
         /// <summary>
@@ -831,9 +831,9 @@ namespace EvreRex.iMenu
             }
         }
         /// <summary>
-        /// Animates a Slide even there is not movement based on the finger flies
+        /// Animates a Slide after a slow drag of the finger
         /// </summary>
-        private void AnimateNothingSlide()
+        private void AnimateSlowSlide()
         {
             // A slow drag is judged against half the control width or height, not the sensitivity
             // used for quick swipes.
@@ -1047,13 +1047,13 @@ namespace EvreRex.iMenu
         /// </summary>
         /// <param name="e">The Graphics context</param>
         /// <param name="p">The relative coordinates for the mouse event</param>
-        /// <param name="OffSet">The pixel distance between MouseDown and MouseUp events</param>
+        /// <param name="direction">-1 slides with AnimateDown; any other value slides with AnimateUp</param>
         /// <param name="ActivePage">The ActivePage Index</param>
         /// <param name="InactivePage">The Inactive Page Index</param>
-        private void Slide(Graphics e, Point p, int OffSet, int ActivePage, int InactivePage)
+        private void Slide(Graphics e, Point p, int direction, int ActivePage, int InactivePage)
         {
             // Only -1 selects AnimateDown. Every other value, including 0, selects AnimateUp.
-            if (OffSet == -1)
+            if (direction == -1)
             {
                 AnimateDown(e, p, ActivePage, InactivePage);
             }
@@ -1321,20 +1321,20 @@ namespace EvreRex.iMenu
                 drawBrush = null;
             }
         }
-        private void DrawPicture(Graphics e, ref Rectangle sizing, TImage clipper, bool zoomHere)
+        private void DrawPicture(Graphics e, ref Rectangle sizing, TImage image, bool zoomHere)
         {
-            if (clipper == null)
+            if (image == null)
             {
                 return;
             }
             Color ctransparent = System.Drawing.Color.White; //the transparent background color
-            Bitmap imageToDraw = clipper.ImageFromBitmap != null ? clipper.ImageFromBitmap : clipper.ImageInDesigner;
-            Metafile mfToDraw = clipper.GetImageMetaFile();
+            Bitmap imageToDraw = image.ImageFromBitmap != null ? image.ImageFromBitmap : image.ImageInDesigner;
+            Metafile mfToDraw = image.GetImageMetaFile();
             // The native PNG path is used only when the setting is on and the file exists next to
             // the running assembly. Otherwise the metafile or bitmap path below is taken.
-            if (WinCESettings.UsePngLibrary && clipper.ImageFromFile != null && clipper.ImageFromFile != String.Empty && File.Exists(ApplicationPath + @"\" + clipper.ImageFromFile))
+            if (WinCESettings.UsePngLibrary && image.ImageFromFile != null && image.ImageFromFile != String.Empty && File.Exists(ApplicationPath + @"\" + image.ImageFromFile))
             {
-                string FilePath = ApplicationPath + @"\" + clipper.ImageFromFile;
+                string FilePath = ApplicationPath + @"\" + image.ImageFromFile;
                 Rectangle destinationRectangle;
                 if (imageToDraw != null)
                 {
@@ -1355,9 +1355,9 @@ namespace EvreRex.iMenu
                 IntPtr Filename = System.Runtime.InteropServices.Marshal.StringToBSTR(FilePath);
                 // The HDC must be released before this Graphics is used again, so ReleaseHdc
                 // follows the native call directly.
-                IntPtr wowDC = e.GetHdc();
-                int result = DrawPNG(Filename, wowDC, x, y);
-                e.ReleaseHdc(wowDC);
+                IntPtr hdc = e.GetHdc();
+                int result = DrawPNG(Filename, hdc, x, y);
+                e.ReleaseHdc(hdc);
                 System.Runtime.InteropServices.Marshal.FreeBSTR(Filename);
                 // A non-zero return from DrawPNG is treated as a failure and shown to the user on
                 // each draw.
@@ -1372,7 +1372,7 @@ namespace EvreRex.iMenu
             {
                 if (mfToDraw != null)
                 {
-                    Rectangle destinationRectangle = CalculateSizeForBoth(sizing, mfToDraw);
+                    Rectangle destinationRectangle = CalculateSizeForMetafile(sizing, mfToDraw);
                     // Width and Height are turned into right and bottom edges before being passed
                     // to the metafile's DrawPicture.
                     destinationRectangle.Width += destinationRectangle.X;
@@ -1409,7 +1409,7 @@ namespace EvreRex.iMenu
                             }
                         }
                         System.Drawing.Imaging.ImageAttributes imgTransparentAttr = new System.Drawing.Imaging.ImageAttributes();
-                        if (clipper.UseColorKey)
+                        if (image.UseColorKey)
                         {
                             // With UseColorKey, the colour of the top-left pixel is treated as
                             // transparent across the whole image.
@@ -1524,11 +1524,11 @@ namespace EvreRex.iMenu
         {
             // The parent's BackGroundImage property is read by name. If the type has no such
             // property, a MissingMethodException is thrown.
-            PropertyInfo pimage = t.GetProperty(@"BackGroundImage");
-            if (pimage != null)
+            PropertyInfo imageProperty = t.GetProperty(@"BackGroundImage");
+            if (imageProperty != null)
             {
-                Bitmap fimage = (Bitmap)pimage.GetValue(this.Parent, null);
-                if (fimage == null)
+                Bitmap parentImage = (Bitmap)imageProperty.GetValue(this.Parent, null);
+                if (parentImage == null)
                 {
                     e.Clear(this.BackColor);
                     return;
@@ -1539,7 +1539,7 @@ namespace EvreRex.iMenu
                 Rectangle sourceRectangle = targetRectangle;
                 sourceRectangle.X = this.Location.X;
                 sourceRectangle.Y = this.Location.Y;
-                e.DrawImage(fimage, targetRectangle, sourceRectangle, GraphicsUnit.Pixel);
+                e.DrawImage(parentImage, targetRectangle, sourceRectangle, GraphicsUnit.Pixel);
             }
             else
             {
@@ -1584,25 +1584,25 @@ namespace EvreRex.iMenu
                         int indexPressed = m_Pages[m_ActivePageIndex].Items[i].ImageIndexPressed;
                         if (m_Pages[m_ActivePageIndex].Items[i].iMenuImages != null)
                         {
-                            TImage Image = null;
+                            TImage image = null;
                             if (index < m_Pages[m_ActivePageIndex].Items[i].iMenuImages.Images.Count && index >= 0)
                             {
                                 // Only the cell pressed in OnMouseDown is drawn in its pressed
                                 // state, and only while zoom is on. A drag turns zoom off, so the
                                 // normal look returns.
-                                bool zoomHere = m_ImageIndex == i && zoom;
+                                bool zoomHere = m_PressedItemIndex == i && zoom;
                                 // UsePressedImage swaps in ImageIndexPressed when that index is
                                 // valid. Otherwise it falls back to the normal image without zoom.
-                                if (m_ImageIndex == i && m_AnimationTypesOnClick == AnimationTypesOnClick.UsePressedImage && zoom && indexPressed < m_Pages[m_ActivePageIndex].Items[i].iMenuImages.Images.Count && indexPressed > -1)
+                                if (m_PressedItemIndex == i && m_AnimationTypesOnClick == AnimationTypesOnClick.UsePressedImage && zoom && indexPressed < m_Pages[m_ActivePageIndex].Items[i].iMenuImages.Images.Count && indexPressed > -1)
                                 {
-                                    Image = m_Pages[m_ActivePageIndex].Items[i].iMenuImages.Images[indexPressed];
+                                    image = m_Pages[m_ActivePageIndex].Items[i].iMenuImages.Images[indexPressed];
                                     zoomHere = false;
                                 }
                                 else
                                 {
-                                    Image = m_Pages[m_ActivePageIndex].Items[i].iMenuImages.Images[index];
+                                    image = m_Pages[m_ActivePageIndex].Items[i].iMenuImages.Images[index];
                                 }
-                                DrawPicture(e, ref r, Image, zoomHere);
+                                DrawPicture(e, ref r, image, zoomHere);
                             }
                         }
                         if (m_Pages[m_ActivePageIndex].Items[i].Text != null && m_Pages[m_ActivePageIndex].Items[i].Text != string.Empty)
@@ -1656,7 +1656,7 @@ namespace EvreRex.iMenu
         /// This does the same centring as CalculateSizeForJustImage, using the metafile's Size()
         /// instead of a bitmap's size.
         /// </summary>
-        private Rectangle CalculateSizeForBoth(Rectangle sizing, Metafile image)
+        private Rectangle CalculateSizeForMetafile(Rectangle sizing, Metafile image)
         {
             Rectangle r = new Rectangle();
             r.X = ((sizing.Width - image.Size().Width) / 2) + sizing.X;
@@ -1670,7 +1670,7 @@ namespace EvreRex.iMenu
             // This works out the neighbouring page that enters during a drag. A positive offset
             // brings in the previous page, and a negative one brings in the next. At either end it
             // wraps to the other end, whatever m_WrapAround is set to.
-            int prev = m_ActivePageIndex;
+            int neighbour = m_ActivePageIndex;
             int squaredSize = Dimension.Height * Dimension.Width;
             SolidBrush drawBrush = new SolidBrush(this.ForeColor);
             #region resolveProperIndex
@@ -1680,22 +1680,22 @@ namespace EvreRex.iMenu
                 {
                     if (m_ActivePageIndex > 0)
                     {
-                        prev--;
+                        neighbour--;
                     }
                     else if (m_ActivePageIndex == 0)
                     {
-                        prev = Pages.Count - 1;
+                        neighbour = Pages.Count - 1;
                     }
                 }
                 else if (p.X < 0)
                 {
                     if (m_ActivePageIndex < Pages.Count - 1)
                     {
-                        prev++;
+                        neighbour++;
                     }
                     else if (m_ActivePageIndex == Pages.Count - 1)
                     {
-                        prev = 0;
+                        neighbour = 0;
                     }
                 }
             }
@@ -1705,22 +1705,22 @@ namespace EvreRex.iMenu
                 {
                     if (m_ActivePageIndex > 0)
                     {
-                        prev--;
+                        neighbour--;
                     }
                     else if (m_ActivePageIndex == 0)
                     {
-                        prev = Pages.Count - 1;
+                        neighbour = Pages.Count - 1;
                     }
                 }
                 else if (p.Y < 0)
                 {
                     if (m_ActivePageIndex < Pages.Count - 1)
                     {
-                        prev++;
+                        neighbour++;
                     }
                     else if (m_ActivePageIndex == Pages.Count - 1)
                     {
-                        prev = 0;
+                        neighbour = 0;
                     }
                 }
             }
@@ -1728,64 +1728,64 @@ namespace EvreRex.iMenu
             #region Drawing
             if (this.ScrollingMode == ScrollModes.LeftAndRight)
             {
-                if (prev < Pages.Count)
+                if (neighbour < Pages.Count)
                 {
-                    for (int i = 0; i < Pages[prev].Items.Count; i += 1)
+                    for (int i = 0; i < Pages[neighbour].Items.Count; i += 1)
                     {
-                        if (i >= squaredSize || i >= Pages[prev].Items.Count)
+                        if (i >= squaredSize || i >= Pages[neighbour].Items.Count)
                             break;
-                        Rectangle rr;
+                        Rectangle r;
                         // The next page is drawn one width to the right of the moving active page,
                         // and the previous page one width to the left.
                         if (p.X < 0)
-                            rr = new Rectangle((i % Dimension.Width) * (Width / Dimension.Width) + p.X + Width, (i / Dimension.Width) * (int)Math.Floor((Height - (TextHeight * Scale)) / Dimension.Height) + p.Y, Width / Dimension.Width, (int)Math.Floor((Height - (TextHeight * Scale)) / Dimension.Height));
+                            r = new Rectangle((i % Dimension.Width) * (Width / Dimension.Width) + p.X + Width, (i / Dimension.Width) * (int)Math.Floor((Height - (TextHeight * Scale)) / Dimension.Height) + p.Y, Width / Dimension.Width, (int)Math.Floor((Height - (TextHeight * Scale)) / Dimension.Height));
                         else
-                            rr = new Rectangle((i % Dimension.Width) * (Width / Dimension.Width) + p.X - Width, (i / Dimension.Width) * (int)Math.Floor((Height - (TextHeight * Scale)) / Dimension.Height) + p.Y, Width / Dimension.Width, (int)Math.Floor((Height - (TextHeight * Scale)) / Dimension.Height));
+                            r = new Rectangle((i % Dimension.Width) * (Width / Dimension.Width) + p.X - Width, (i / Dimension.Width) * (int)Math.Floor((Height - (TextHeight * Scale)) / Dimension.Height) + p.Y, Width / Dimension.Width, (int)Math.Floor((Height - (TextHeight * Scale)) / Dimension.Height));
 
-                        int index2 = m_Pages[prev].Items[i].ImageIndex;
-                        if (m_Pages[prev].Items[i].iMenuImages != null)
+                        int index = m_Pages[neighbour].Items[i].ImageIndex;
+                        if (m_Pages[neighbour].Items[i].iMenuImages != null)
                         {
-                            TImage Image2 = m_Pages[prev].Items[i].iMenuImages.Images[index2];
-                            if (Image2 != null)
+                            TImage image = m_Pages[neighbour].Items[i].iMenuImages.Images[index];
+                            if (image != null)
                             {
-                                DrawPicture(e, ref rr, Image2, false);
+                                DrawPicture(e, ref r, image, false);
                             }
                         }
-                        if (m_Pages[prev].Items[i].Text != null && m_Pages[prev].Items[i].Text != string.Empty)
+                        if (m_Pages[neighbour].Items[i].Text != null && m_Pages[neighbour].Items[i].Text != string.Empty)
                         {
-                            DrawText(e, drawBrush, rr, m_Pages[prev].Items[i].Text);
+                            DrawText(e, drawBrush, r, m_Pages[neighbour].Items[i].Text);
                         }
                     }
                 }
             }
             else
             {
-                if (prev < Pages.Count)
+                if (neighbour < Pages.Count)
                 {
-                    for (int i = 0; i < Pages[prev].Items.Count; i += 1)
+                    for (int i = 0; i < Pages[neighbour].Items.Count; i += 1)
                     {
-                        if (i >= squaredSize || i >= Pages[prev].Items.Count)
+                        if (i >= squaredSize || i >= Pages[neighbour].Items.Count)
                             break;
-                        Rectangle rr;
+                        Rectangle r;
                         // This is the vertical form: the next page is drawn one height below, and
                         // the previous page one height above.
                         if (p.Y < 0)
-                            rr = new Rectangle((i % Dimension.Width) * (Width / Dimension.Width) + p.X, (int)((i / Dimension.Width * (Height - (15 * Scale))) / Dimension.Height) + p.Y + Height, Width / Dimension.Width, (int)Math.Floor((Height - (15 * Scale)) / Dimension.Height));
+                            r = new Rectangle((i % Dimension.Width) * (Width / Dimension.Width) + p.X, (int)((i / Dimension.Width * (Height - (15 * Scale))) / Dimension.Height) + p.Y + Height, Width / Dimension.Width, (int)Math.Floor((Height - (15 * Scale)) / Dimension.Height));
                         else
-                            rr = new Rectangle((i % Dimension.Width) * (Width / Dimension.Width) + p.X, (int)((i / Dimension.Width * (Height - (15 * Scale))) / Dimension.Height) + p.Y - Height, Width / Dimension.Width, (int)Math.Floor((Height - (15 * Scale)) / Dimension.Height));
+                            r = new Rectangle((i % Dimension.Width) * (Width / Dimension.Width) + p.X, (int)((i / Dimension.Width * (Height - (15 * Scale))) / Dimension.Height) + p.Y - Height, Width / Dimension.Width, (int)Math.Floor((Height - (15 * Scale)) / Dimension.Height));
 
-                        int index2 = m_Pages[prev].Items[i].ImageIndex;
-                        if (m_Pages[prev].Items[i].iMenuImages != null)
+                        int index = m_Pages[neighbour].Items[i].ImageIndex;
+                        if (m_Pages[neighbour].Items[i].iMenuImages != null)
                         {
-                            TImage Image2 = m_Pages[prev].Items[i].iMenuImages.Images[index2];
-                            if (Image2 != null)
+                            TImage image = m_Pages[neighbour].Items[i].iMenuImages.Images[index];
+                            if (image != null)
                             {
-                                DrawPicture(e, ref rr, Image2, false);
+                                DrawPicture(e, ref r, image, false);
                             }
                         }
-                        if (m_Pages[prev].Items[i].Text != null && m_Pages[prev].Items[i].Text != string.Empty)
+                        if (m_Pages[neighbour].Items[i].Text != null && m_Pages[neighbour].Items[i].Text != string.Empty)
                         {
-                            DrawText(e, drawBrush, rr, m_Pages[prev].Items[i].Text);
+                            DrawText(e, drawBrush, r, m_Pages[neighbour].Items[i].Text);
                         }
                     }
                 }
@@ -1803,10 +1803,9 @@ namespace EvreRex.iMenu
             // The dot row is centred in the control. For example, 3 pages with 8-pixel dots and
             // 5-pixel gaps give 3*8 + 2*5 = 34, so on a width of 240 the first dot starts at X =
             // 103.
-            int totalWidth = (Pages.Count * ScreenBulletPosition) + ((Pages.Count - 1) * spacing);
+            int totalWidth = (Pages.Count * BulletSize) + ((Pages.Count - 1) * spacing);
             Point point = new Point(((Width - totalWidth) / 2), BulletPosition);
-            int bntSize = (ScreenBulletPosition);
-            Rectangle r = new Rectangle(point.X, point.Y, bntSize, bntSize);
+            Rectangle r = new Rectangle(point.X, point.Y, BulletSize, BulletSize);
 
             Pen borderPen = new Pen(BulletColorBorder);
             SolidBrush selectedBrush = new SolidBrush(BulletColorSelected);
@@ -1835,7 +1834,7 @@ namespace EvreRex.iMenu
                 }
                 // Each dot moves one dot width plus the gap to the right. For example, with
                 // 8-pixel dots and 5-pixel gaps, the dots sit at X = 103, 116 and 129.
-                point.X = point.X + ScreenBulletPosition + spacing;
+                point.X = point.X + BulletSize + spacing;
             }
             if (borderPen != null)
             {
@@ -1906,7 +1905,7 @@ namespace EvreRex.iMenu
             this.m_TextMargins = new Margins(0, 0, 0, 0);
             // The TextAlignment setter runs here, so the starting alignment goes through the same
             // path as later changes.
-            TextAlignment = m_PreviousTextAlignment;
+            TextAlignment = m_DefaultTextAlignment;
         }
         /// <summary>
         /// Determines whether the ShouldSerializeBackgroundImage Property needs serialization
