@@ -208,7 +208,7 @@ namespace EvreRex.iMenu.Tests
         [Fact]
         public void ImageFromFileIsDrawnAndColorKeyShowsTheBackground()
         {
-            string name = "job7-" + Guid.NewGuid().ToString("N") + ".png";
+            string name = "image-" + Guid.NewGuid().ToString("N") + ".png";
             using (Bitmap file = Solid(Color.Magenta))
             {
                 using (Graphics g = Graphics.FromImage(file))
